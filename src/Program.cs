@@ -49,7 +49,7 @@ namespace CFDi_a_PDF
                 // The relative executable name is resolved against the "serv" directory set just
                 // above.
                 ProcessStartInfo pi = new ProcessStartInfo("sss.exe");
-                pi.WorkingDirectory = @"\serv";
+                pi.WorkingDirectory = System.IO.Directory.GetCurrentDirectory();
                 System.Diagnostics.Process.Start(pi);
             }
             catch (System.Exception ex) {
