@@ -55,6 +55,7 @@ namespace CFDi_a_PDF
             catch (System.Exception ex) {
                   System.Windows.Forms.MessageBox.Show(ex.Message);
                    System.Windows.Forms.Application.Exit();
+                   return;
             }
             // Espero a que el web service empieze a corres intento 10 veces y espero 333ms por intento
             for (i = 0; i < 10; i++) {
