@@ -72,6 +72,7 @@ namespace CFDi_a_PDF
                 catch (System.Exception) {
                     Thread.Sleep(333);
                 }
+                tcp.Close();
             }
 
             Application.EnableVisualStyles();
