@@ -27,7 +27,7 @@ namespace CFDi_a_PDF
                 // GetProcessesByName takes the name without the ".exe" extension.
                 Process[] p = Process.GetProcessesByName("apache");
                 foreach (var p2 in p) {
-                    p2.Kill();
+                    try { p2.Kill(); } catch (Exception) { }
                 }
             }
             catch (Exception) {
@@ -37,7 +37,7 @@ namespace CFDi_a_PDF
             try {
                 Process[] p = Process.GetProcessesByName("sss");
                 foreach (var p2 in p) {
-                    p2.Kill();
+                    try { p2.Kill(); } catch (Exception) { }
                 }
             }
             catch (Exception) {
@@ -85,7 +85,7 @@ namespace CFDi_a_PDF
             try {
                 Process[] p = Process.GetProcessesByName("apache");
                 foreach (var p2 in p) {
-                    p2.Kill();
+                    try { p2.Kill(); } catch (Exception) { }
                 }
             }
             catch (Exception ) {
@@ -94,7 +94,7 @@ namespace CFDi_a_PDF
             try {
                 Process[] p = Process.GetProcessesByName("sss");
                 foreach (var p2 in p) {
-                    p2.Kill();
+                    try { p2.Kill(); } catch (Exception) { }
                 }
             }
             catch (Exception ) {
